@@ -1,0 +1,54 @@
+using System;
+using System.Data;
+
+using Eco.Persistence;
+using Eco.Persistence.Default;
+using Eco.Persistence.Connection;
+using Eco.Persistence.Model;
+using Eco.Persistence.Configuration;
+using Mimer.Data.Client;
+
+namespace Eco.Persistence.Mimer
+{
+
+  /// <summary>
+  /// Base for string attributes stored as NCLOB regardless of length; subclasses decide how the
+  /// parameter is typed.
+  /// </summary>
+  public abstract class AbstractStringAsMimerNClob: AbstractSingleColumnAttribute
+  {
+
+    public string ColumnType(int length)
+    {
+      return "NCLOB";
+    }
+
+    public string DefaultDbValue(string modeledValue, SqlDatabaseConfig sqlDatabaseConfig)
+    {
+      return modeledValue;
+    }
+
+    public abstract void ValueToParameter(object value, IDataParameter parameter);
+
+    /// <summary>
+    /// A text value is already a string, so it goes through the normal value path.
+    /// </summary>
+    public void StringToParameter(string value, IDataParameter parameter)
+    {
+      this.ValueToParameter(value, parameter);
+    }
+
+    public override object ColumnToValue(object columnValue)
+    {
+      EnsureType(columnValue, typeof(string));
+      // A database null is returned as a null reference rather than DBNull.
+      if (DBNull.Value.Equals(columnValue))
+        return null;
+      else
+        return columnValue;
+
+    }
+
+  }
+
+}

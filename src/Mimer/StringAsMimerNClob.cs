@@ -1,0 +1,38 @@
+using System;
+using System.Data;
+
+using Eco.Persistence;
+using Eco.Persistence.Default;
+using Eco.Persistence.Connection;
+using Eco.Persistence.Model;
+using Eco.Persistence.Configuration;
+using Mimer.Data.Client;
+
+namespace Eco.Persistence.Mimer
+{
+
+  /// <summary>
+  /// String attribute stored in a national character NCLOB column.
+  /// </summary>
+  public sealed class StringAsMimerNClob: AbstractStringAsMimerNClob, ISingleColumnAttributemapping
+  {
+
+    public Type ValueType()
+    {
+      return typeof(string);
+    }
+
+    public override void ValueToParameter(object value, IDataParameter parameter)
+    {
+      EnsureType(value, typeof(string));
+      parameter.DbType = DbType.String;
+      ((MimerParameter)parameter).MimerDbType = MimerDbType.NClob;
+      if(value == null)
+          parameter.Value = DBNull.Value;
+      else
+          parameter.Value = value;
+    }
+
+  }
+
+}
