@@ -1,0 +1,7 @@
+namespace Eco.Persistence.Configuration
+{
+  public enum DataBaseEngine
+  {
+    Mimer
+  }
+}
