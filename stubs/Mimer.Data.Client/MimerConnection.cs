@@ -12,7 +12,7 @@ namespace Mimer.Data.Client
   public class MimerConnection : DbConnection
   {
     private const string Tables = "SELECT UPPER(CASE table_schema WHEN 'pg_catalog' THEN 'SYSTEM' ELSE table_schema END) AS \"TABLE_SCHEMA\", " +
-      "UPPER(table_name) AS \"TABLE_NAME\", table_type AS \"TABLE_TYPE\" FROM information_schema.tables";
+      "UPPER(table_name) AS \"TABLE_NAME\", table_type AS \"TABLE_TYPE\" FROM information_schema.tables ORDER BY 1, 2";
     private const string IndexColumns = "SELECT UPPER(CASE n.nspname WHEN 'pg_catalog' THEN 'SYSTEM' ELSE n.nspname END) AS \"TABLE_SCHEMA\", " +
       "UPPER(t.relname) AS \"TABLE_NAME\", UPPER(i.relname) AS \"CONSTRAINT_NAME\", UPPER(a.attname) AS \"COLUMN_NAME\" " +
       "FROM pg_index x CROSS JOIN unnest(x.indkey) WITH ORDINALITY AS k(num, pos) JOIN pg_class t ON t.oid = x.indrelid " +
