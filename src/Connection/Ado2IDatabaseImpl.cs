@@ -138,8 +138,8 @@ namespace Eco.Persistence.Connection
       List<IDataParameter> ordered = new List<IDataParameter>();
       string result = Markers.Replace(commandText, delegate(Match marker)
       {
-        IDataParameter parameter = FindParameter(parameters, marker.Groups[1].Value);
-        if (!marker.Groups[1].Success || parameter == null)
+        IDataParameter parameter = marker.Groups[1].Success ? FindParameter(parameters, marker.Groups[1].Value) : null;
+        if (parameter == null)
           return marker.Value;
         ordered.Add(parameter);
         return "?";
