@@ -14,14 +14,14 @@ using Xunit;
 namespace Eco.Persistence.Tests
 {
   /// <summary>
-  /// One test a job, with the rules the jobs rest on.
+  /// What the mapper, its database and its mappings do, with the rules they rest on.
   /// </summary>
-  public class JobTests
+  public class PersistenceMapperMimerTests
   {
     private readonly PersistenceMapperMimer mapper = new PersistenceMapperMimer();
     private readonly IDatabase database;
 
-    public JobTests()
+    public PersistenceMapperMimerTests()
     {
       mapper.InitializeSqlDatabaseConfig();
       mapper.Connection = new MimerConnection(Environment.GetEnvironmentVariable("MIMER_CONNECTION"));
