@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 
@@ -29,15 +30,15 @@ namespace Eco.Persistence.Connection
       return result;
     }
 
-    public override System.Collections.Generic.IList<string> AllTableNames(string pattern)
+    public override IList<string> AllTableNames(string pattern)
     {
       this.EnsureConnected();
-      System.Collections.Generic.List<string> retVal = new System.Collections.Generic.List<string>();
-      string[] Restrictions = new string[2];
+      List<string> retVal = new List<string>();
+      string[] restrictions = new string[2];
       // An empty pattern leaves the table name unrestricted, so every table is listed.
       if (pattern != "")
-        Restrictions[1] = pattern;
-      DataTable schema = this.Connection.GetSchema("TABLES", Restrictions);
+        restrictions[1] = pattern;
+      DataTable schema = this.Connection.GetSchema("TABLES", restrictions);
       foreach (DataRow schemaRow in schema.Rows)
       {
         string tableName = (string)schemaRow["TABLE_NAME"];
