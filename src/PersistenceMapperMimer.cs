@@ -49,9 +49,9 @@ using Eco.Persistence.Default;
       config.SetPMapper("System.Int64", typeof(Int64AsBigInt));
       config.SetPMapper("System.Single", typeof(SingleAsFloat));
       // These names are mapping names chosen in the model, not .NET type names.
-      config.SetPMapper("StringAsClob", typeof(Mimer.StringAsMimerClob));
-      config.SetPMapper("StringAsNClob", typeof(Mimer.StringAsMimerNClob));
-      config.SetPMapper("AutoInc", typeof(Mimer.Int32AsAutoInc));
+      config.SetPMapper("StringAsClob", typeof(StringAsMimerClob));
+      config.SetPMapper("StringAsNClob", typeof(StringAsMimerNClob));
+      config.SetPMapper("AutoInc", typeof(Int32AsAutoInc));
     }
 
  #region Properties
